@@ -9,14 +9,40 @@ public static class Host
     /// <summary>The local player: tagged Player, with a collider, health 100 and its grabber.</summary>
     public static PlayerHealth LocalPlayer(Vector3 position)
     {
-        var player = new GameObject("Local player") { tag = "Player" };
-        player.transform.position = position;
-        player.AddComponent<Collider>();
+        var player = Place("Local player", position);
+        player.tag = "Player";
         var health = player.AddComponent<PlayerHealth>();
         health.health = 100;
         player.AddComponent<PlayerAvatar>().playerHealth = health;
         player.AddComponent<PhysGrabber>();
         return health;
+    }
+
+    /// <summary>A new object at a place, with a collider of that radius, or none at radius 0.</summary>
+    public static GameObject Place(string name, Vector3 position, float radius = 0.5f)
+    {
+        var thing = new GameObject(name);
+        thing.transform.position = position;
+        if (radius > 0f)
+            thing.AddComponent<Collider>().radius = radius;
+        return thing;
+    }
+
+    /// <summary>
+    /// The scene of blasts and clicks: a main camera 5 m before the origin, looking along +Z, the
+    /// local player 2 m to the right of the origin and a crate with a Rigidbody 2 m to its left.
+    /// </summary>
+    public static (PlayerHealth health, Rigidbody crate) Arena()
+    {
+        Place("Main camera", new Vector3(0f, 1f, -5f), 0f).AddComponent<Camera>();
+        return (LocalPlayer(new Vector3(2f, 1f, 0f)), Place("Crate", new Vector3(-2f, 1f, 0f)).AddComponent<Rigidbody>());
+    }
+
+    /// <summary>A left click on the screen point where the object is seen; the next frame plays it.</summary>
+    public static void Click(GameObject target)
+    {
+        Input.Press(target.transform.position - Camera.main.transform.position);
+        Scene.Play(1);
     }
 
     /// <summary>A grabbable valuable with its own PhotonView, carrying the script T.</summary>

@@ -1,9 +1,11 @@
 // The example: it plays the host's part (scene, players, grabs, clicks and prefab events) on the
 // stand-ins of stubs/, and runs the valuables of src/ in it. Each scene prints what happens.
 using System;
+using System.Linq;
 using Photon.Pun;
 using UnityEngine;
 using static Host;
+using Object = UnityEngine.Object;
 
 public static class Program
 {
@@ -11,6 +13,10 @@ public static class Program
     {
         TalkingValuableScene();
         TalkersScene();
+        ExplodeOnDestroyScene();
+        ItemBehaviourScene();
+        ItemBehaviour2Scene();
+        ItemBehaviourSemLimiteScene();
     }
 
     private static void Title(string title)
@@ -66,5 +72,92 @@ public static class Program
             Grab(talker, false);
         }
         Console.WriteLine($"   health {health.health}");
+    }
+
+    private static void ExplodeOnDestroyScene()
+    {
+        Title("ExplodeOnDestroy: the player 2 m away, a crate 2 m on the other side");
+        var (health, crate) = Arena();
+        var effect = new GameObject("Explosion");
+        int Effects() => Scene.Objects.Count(o => o.name == "Explosion(Clone)");
+        void Destroyed(string what, bool extracted)
+        {
+            crate.transform.position = new Vector3(-2f, 1f, 0f);
+            crate.velocity = new Vector3(0f, 0f, 0f);
+            var bomb = Place("Bomb", new Vector3(0f, 1f, 0f), 0f).AddComponent<ExplodeOnDestroy>();
+            bomb.explosionEffectPrefab = effect;
+            bomb.beingExtracted = extracted;
+            Object.Destroy(bomb.gameObject);
+            Scene.Play(1);
+            Console.WriteLine($"-- destroyed {what}: health {health.health}, crate velocity {crate.velocity}, effects shown {Effects()}");
+            Wait(5f);
+            Console.WriteLine($"   5 s later, effects shown {Effects()}");
+        }
+        Destroyed("with the player in clear sight", false);
+        var wall = Place("Wall", new Vector3(1f, 1f, 0f), 0.3f);
+        Destroyed("with a wall between it and the player", false);
+        Object.Destroy(wall);
+        Destroyed("while being extracted", true);
+    }
+
+    private static T ClickItem<T>(float explosionChance) where T : MonoBehaviour, new()
+    {
+        var item = Place(typeof(T).Name, new Vector3(0f, 1f, 0f)).AddComponent<T>();
+        // As the Inspector would: the three item scripts share these fields' names.
+        typeof(T).GetField("explosionChance").SetValue(item, explosionChance);
+        typeof(T).GetField("explosionEffectPrefab").SetValue(item, new GameObject("Explosion"));
+        return item;
+    }
+
+    private static void ShowClicks(GameObject item, int clicks, PlayerHealth health)
+    {
+        for (int click = 0; click < clicks; click++)
+        {
+            var before = Scene.Objects.ToList();
+            Click(item);
+            Console.WriteLine($"-- click on {item.name}: health {health.health}, still there "
+                + Scene.Objects.Contains(item) + string.Concat(Scene.Objects.Except(before).Select(
+                    spawned => $", new {spawned.name} at {spawned.transform.position}")));
+        }
+    }
+
+    private static void ItemBehaviourScene()
+    {
+        Title("ItemBehaviour: the player 2 m away");
+        var (health, _) = Arena();
+        var spawner = ClickItem<ItemBehaviour>(0f);
+        spawner.valuablePrefab = new GameObject("Gold vase");
+        spawner.gameObject.SendMessage("OnDrawGizmosSelected");
+        ShowClicks(spawner.gameObject, 2, health);
+        Object.Destroy(spawner.gameObject);
+        Scene.Play(1);
+        ShowClicks(ClickItem<ItemBehaviour>(1f).gameObject, 1, health);
+    }
+
+    private static void ItemBehaviour2Scene()
+    {
+        Title("ItemBehaviour2: the player 2 m away");
+        var (health, _) = Arena();
+        var spawner = ClickItem<ItemBehaviour2>(0f);
+        spawner.valuablePrefabs = new[] { new GameObject("Gold vase"), new GameObject("Silver cup"), new GameObject("Gem") };
+        spawner.gameObject.SendMessage("OnDrawGizmosSelected");
+        ShowClicks(spawner.gameObject, 2, health);
+        Object.Destroy(spawner.gameObject);
+        Scene.Play(1);
+        ShowClicks(ClickItem<ItemBehaviour2>(1f).gameObject, 1, health);
+    }
+
+    private static void ItemBehaviourSemLimiteScene()
+    {
+        Title("ItemBehaviourSemLimite: the player 2 m away");
+        var (health, _) = Arena();
+        var item = ClickItem<ItemBehaviourSemLimite>(0f);
+        item.valuablePrefabs = new[] { new GameObject("Gold vase"), new GameObject("Silver cup") };
+        item.explosionSound = new AudioClip { name = "Boom" };
+        item.gameObject.AddComponent<AudioSource>();
+        item.gameObject.SendMessage("OnDrawGizmosSelected");
+        ShowClicks(item.gameObject, 3, health);
+        item.explosionChance = 1f;
+        ShowClicks(item.gameObject, 1, health);
     }
 }
