@@ -55,6 +55,23 @@ public static class Host
         return grabObject;
     }
 
+    /// <summary>A Falatorio set up as a designer would: its grab object, blast, warning sound and Center.</summary>
+    public static Falatorio ChanceBlast(float explosionChance, bool withCenter = true)
+    {
+        var grabObject = Valuable<Falatorio>();
+        grabObject.gameObject.AddComponent<ParticleScriptExplosion>();
+        var falatorio = grabObject.GetComponent<Falatorio>();
+        falatorio.physGrabObject = grabObject;
+        falatorio.ExplosionChance = explosionChance;
+        falatorio.PreExplosionSound = new Sound();
+        if (withCenter)
+        {
+            falatorio.Center = Place("Center", new Vector3(0f, 0.5f, 0f), 0f).transform;
+            falatorio.Center.parent = falatorio.transform;
+        }
+        return falatorio;
+    }
+
     /// <summary>The local player grabs the object, or lets it go.</summary>
     public static void Grab(PhysGrabObject target, bool held)
     {

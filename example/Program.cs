@@ -17,6 +17,7 @@ public static class Program
         ItemBehaviourScene();
         ItemBehaviour2Scene();
         ItemBehaviourSemLimiteScene();
+        FalatorioScene();
     }
 
     private static void Title(string title)
@@ -159,5 +160,37 @@ public static class Program
         ShowClicks(item.gameObject, 3, health);
         item.explosionChance = 1f;
         ShowClicks(item.gameObject, 1, health);
+    }
+
+    private static void FalatorioScene()
+    {
+        Title("Falatorio: multiplayer, on the master client, ExplosionChance 100");
+        PhotonNetwork.IsConnected = true;
+        PhotonNetwork.IsMasterClient = true;
+        LocalPlayer(new Vector3(2f, 0f, 0f));
+        var falatorio = ChanceBlast(100f);
+        Console.WriteLine("-- the local player grabs it for 1 s");
+        Grab(falatorio.physGrabObject, true);
+        Wait(1f);
+        Grab(falatorio.physGrabObject, false);
+        Console.WriteLine("-- a prefab event calls TryExplosion twice");
+        falatorio.TryExplosion();
+        falatorio.TryExplosion();
+        Wait(1f);
+        Console.WriteLine($"   1 s later, dead {falatorio.physGrabObject.dead}");
+        Wait(0.1f);
+        Console.WriteLine($"   1.1 s later, dead {falatorio.physGrabObject.dead}");
+
+        Console.WriteLine("-- off the master client, TryExplosion on another");
+        PhotonNetwork.IsMasterClient = false;
+        var offMaster = ChanceBlast(100f);
+        Wait(0.1f);
+        offMaster.TryExplosion();
+        Wait(2f);
+        Console.WriteLine($"   2 s later, dead {offMaster.physGrabObject.dead}");
+
+        Console.WriteLine("-- one without Center starts");
+        ChanceBlast(100f, withCenter: false);
+        Scene.Play(1);
     }
 }
