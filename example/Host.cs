@@ -38,6 +38,13 @@ public static class Host
         return (LocalPlayer(new Vector3(2f, 1f, 0f)), Place("Crate", new Vector3(-2f, 1f, 0f)).AddComponent<Rigidbody>());
     }
 
+    /// <summary>Ground: a large collider whose top lies 0.1 m below the point.</summary>
+    public static void Ground(Vector3 under) => Place("Ground", under - new Vector3(0f, 100.1f, 0f), 100f);
+
+    /// <summary>The host's physics hands the object a collision at that relative speed.</summary>
+    public static void Impact(GameObject target, float speed) =>
+        target.SendMessage("OnCollisionEnter", new Collision { relativeVelocity = new Vector3(0f, -speed, 0f) });
+
     /// <summary>A left click on the screen point where the object is seen; the next frame plays it.</summary>
     public static void Click(GameObject target)
     {

@@ -18,6 +18,7 @@ public static class Program
         ItemBehaviour2Scene();
         ItemBehaviourSemLimiteScene();
         FalatorioScene();
+        SpinnersScene();
     }
 
     private static void Title(string title)
@@ -192,5 +193,43 @@ public static class Program
         Console.WriteLine("-- one without Center starts");
         ChanceBlast(100f, withCenter: false);
         Scene.Play(1);
+    }
+
+    private static void EveryQuarterSecond(float seconds, Rigidbody body)
+    {
+        for (float time = 0.25f; time <= seconds; time += 0.25f)
+        {
+            Wait(0.25f);
+            Console.WriteLine($"   {time:F2} s: position {body.transform.position}, velocity {body.velocity}");
+        }
+    }
+
+    private static void SpinnersScene()
+    {
+        Title("GiraGiraEin: on the ground at (0, 0.5, 0), rotationRadius 1, duration 2 s");
+        var start = new Vector3(0f, 0.5f, 0f);
+        Ground(start);
+        var body = Place("GiraGiraEin", start).AddComponent<Rigidbody>();
+        body.gameObject.AddComponent<GiraGiraEin>();
+        Console.WriteLine("-- an impact at 5 m/s");
+        Impact(body.gameObject, 5f);
+        EveryQuarterSecond(2.5f, body);
+        Console.WriteLine("-- an impact at 1 m/s");
+        Impact(body.gameObject, 1f);
+        EveryQuarterSecond(0.5f, body);
+        Console.WriteLine("-- an impact at 5 m/s, 3 m up in the air");
+        body.transform.position = new Vector3(0f, 3f, 0f);
+        Impact(body.gameObject, 5f);
+        EveryQuarterSecond(0.5f, body);
+
+        Title("GiraGirandoPo: grabbed for 2 s, then let go");
+        LocalPlayer(new Vector3(3f, 0f, 0f));
+        var grabObject = Valuable<GiraGirandoPo>();
+        var pushed = grabObject.gameObject.AddComponent<Rigidbody>();
+        Grab(grabObject, true);
+        EveryQuarterSecond(2f, pushed);
+        Console.WriteLine("-- let go");
+        Grab(grabObject, false);
+        EveryQuarterSecond(0.5f, pushed);
     }
 }
