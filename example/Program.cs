@@ -14,8 +14,9 @@ public static class Program
         TalkingValuableScene();
         TalkersScene();
         ExplodeOnDestroyScene();
-        ItemBehaviourScene();
-        ItemBehaviour2Scene();
+        OneClickScene<ItemBehaviour>(item => item.valuablePrefab = new GameObject("Gold vase"));
+        OneClickScene<ItemBehaviour2>(item => item.valuablePrefabs =
+            new[] { new GameObject("Gold vase"), new GameObject("Silver cup"), new GameObject("Gem") });
         ItemBehaviourSemLimiteScene();
         FalatorioScene();
         SpinnersScene();
@@ -123,30 +124,18 @@ public static class Program
         }
     }
 
-    private static void ItemBehaviourScene()
+    /// <summary>ItemBehaviour or ItemBehaviour2: one that spawns, clicked twice, then one that explodes.</summary>
+    private static void OneClickScene<T>(Action<T> givePrefabs) where T : MonoBehaviour, new()
     {
-        Title("ItemBehaviour: the player 2 m away");
+        Title(typeof(T).Name + ": the player 2 m away");
         var (health, _) = Arena();
-        var spawner = ClickItem<ItemBehaviour>(0f);
-        spawner.valuablePrefab = new GameObject("Gold vase");
+        var spawner = ClickItem<T>(0f);
+        givePrefabs(spawner);
         spawner.gameObject.SendMessage("OnDrawGizmosSelected");
         ShowClicks(spawner.gameObject, 2, health);
         Object.Destroy(spawner.gameObject);
         Scene.Play(1);
-        ShowClicks(ClickItem<ItemBehaviour>(1f).gameObject, 1, health);
-    }
-
-    private static void ItemBehaviour2Scene()
-    {
-        Title("ItemBehaviour2: the player 2 m away");
-        var (health, _) = Arena();
-        var spawner = ClickItem<ItemBehaviour2>(0f);
-        spawner.valuablePrefabs = new[] { new GameObject("Gold vase"), new GameObject("Silver cup"), new GameObject("Gem") };
-        spawner.gameObject.SendMessage("OnDrawGizmosSelected");
-        ShowClicks(spawner.gameObject, 2, health);
-        Object.Destroy(spawner.gameObject);
-        Scene.Play(1);
-        ShowClicks(ClickItem<ItemBehaviour2>(1f).gameObject, 1, health);
+        ShowClicks(ClickItem<T>(1f).gameObject, 1, health);
     }
 
     private static void ItemBehaviourSemLimiteScene()
