@@ -27,7 +27,7 @@ namespace Photon.Pun
         {
             foreach (var behaviour in gameObject.components.OfType<MonoBehaviour>().ToList())
             {
-                var method = behaviour.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                var method = behaviour.Method(methodName);
                 if (method != null && method.IsDefined(typeof(PunRPCAttribute)))
                     behaviour.Call(method, parameters.Length == 0 ? null : parameters);
             }

@@ -169,10 +169,13 @@ namespace UnityEngine
         /// <summary>Calls a Unity method found by name, private ones too, if this behaviour has it.</summary>
         internal void Send(string methodName, object argument = null)
         {
-            var method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            var method = Method(methodName);
             if (method != null)
                 Call(method, method.GetParameters().Length == 0 ? null : new[] { argument });
         }
+
+        internal MethodInfo Method(string methodName) =>
+            GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 
         internal void Call(MethodInfo method, object[] arguments) =>
             method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, arguments, null);
