@@ -19,12 +19,12 @@ public class ExplodeOnDestroy : MonoBehaviourPun
     public bool beingExtracted = false;
 
     /// <summary>
-    /// OnDestroy also runs on scene unload, so the blast happens on any destruction unless
+    /// OnDestroy also runs on scene unload, so the blast is skipped then, as it is when
     /// beingExtracted is set.
     /// </summary>
     private void OnDestroy()
     {
-        if (beingExtracted) return;
+        if (beingExtracted || !gameObject.scene.isLoaded) return;
 
         // Instancia o efeito de explosão (opcional)
         if (explosionEffectPrefab != null)
@@ -71,7 +71,6 @@ public class ExplodeOnDestroy : MonoBehaviourPun
                         {
                             // The damage goes to the local avatar, not to the one found by the
                             // overlap.
-                            PlayerAvatar.instance.playerHealth.health -= explosionDamage;
                             PlayerAvatar.instance.playerHealth.Hurt(explosionDamage, false, -1);
                         }
                     }

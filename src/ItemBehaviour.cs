@@ -125,9 +125,6 @@ public class ItemBehaviour : MonoBehaviour
                 if (player != null && player.playerHealth != null)
                 {
                     Debug.Log("Dano aplicado ao jogador: " + explosionDamage);
-                    // Health is lowered directly and then Hurt is called with the same amount, so
-                    // both paths run for one hit.
-                    player.playerHealth.health -= explosionDamage;
                     player.playerHealth.Hurt(explosionDamage, false, -1);
                 }
             }

@@ -126,8 +126,6 @@ public class ItemBehaviour2 : MonoBehaviour
                 if (player != null && player.playerHealth != null)
                 {
                     Debug.Log("Dano aplicado ao jogador: " + explosionDamage);
-                    // Health is reduced directly and again through Hurt with the same value.
-                    player.playerHealth.health -= explosionDamage;
                     player.playerHealth.Hurt(explosionDamage, false, -1);
                 }
             }

@@ -152,8 +152,6 @@ public class ItemBehaviourSemLimite : MonoBehaviour
                 if (player != null && player.playerHealth != null)
                 {
                     Debug.Log("Dano aplicado ao jogador: " + explosionDamage);
-                    // This path both subtracts health and calls Hurt with the same amount.
-                    player.playerHealth.health -= explosionDamage;
                     player.playerHealth.Hurt(explosionDamage, false, -1);
                 }
             }

@@ -16,14 +16,22 @@ namespace UnityEngine
         private static readonly List<(double due, Action action)> invokes = new List<(double, Action)>();
         private static readonly List<(double due, Action action)> destroys = new List<(double, Action)>();
         internal static int frame;
+        internal static bool unloading;
 
         public static IReadOnlyList<GameObject> Objects => objects;
 
         private static double Now => frame * Step;
 
-        /// <summary>Empties the scene and drops what was scheduled.</summary>
+        /// <summary>
+        /// Unloads the scene, as a level change does: OnDestroy on every behaviour while the scene
+        /// is no longer loaded, then it is empty and what was scheduled is dropped.
+        /// </summary>
         public static void Clear()
         {
+            unloading = true;
+            foreach (var behaviour in Behaviours())
+                behaviour.Send("OnDestroy");
+            unloading = false;
             objects.Clear();
             invokes.Clear();
             destroys.Clear();
@@ -106,6 +114,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         public string tag = "Untagged";
         public Transform transform { get; }
+        public SceneManagement.Scene scene => default;
 
         public GameObject(string name)
         {
@@ -302,5 +311,14 @@ namespace UnityEngine
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) =>
             Console.WriteLine($"AudioSource plays {clip.name} at point {position}");
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    /// <summary>The scene a GameObject is in; it is not loaded while it unloads.</summary>
+    public struct Scene
+    {
+        public bool isLoaded => !global::UnityEngine.Scene.unloading;
     }
 }

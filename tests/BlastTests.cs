@@ -19,15 +19,19 @@ public class BlastTests : HostTest
         Place(typeof(T).Name, new Vector3(0f, 1f, 0f)).AddComponent<T>();
 
     [Fact]
-    public void ExplodeOnDestroyHurtsTwiceAndPushesAway()
+    public void ExplodeOnDestroyHurtsOnceAndPushesAway()
     {
         Object.Destroy(Bomb().gameObject);
         Scene.Play(1);
 
-        Assert.Equal(100 - 2 * 30, health.health);
+        Assert.Equal(100 - 30, health.health);
         Assert.True(crate.velocity.x < 0f);
         Assert.Equal(0f, crate.velocity.y);
         Assert.DoesNotContain(Scene.Objects, o => o.name == "Bomb");
+
+        Bomb();
+        Scene.Clear();
+        Assert.Equal(100 - 30, health.health);
     }
 
     [Fact]
@@ -46,18 +50,25 @@ public class BlastTests : HostTest
         var bomb = Item<ItemBehaviour>();
         bomb.explosionChance = 1f;
         Click(bomb.gameObject);
-        Assert.Equal(100 - 2 * 20, health.health);
+        Assert.Equal(100 - 20, health.health);
         Assert.DoesNotContain(bomb.gameObject, Scene.Objects);
     }
 
     [Fact]
-    public void ItemBehaviour2SpawnsOneOfItsList()
+    public void ItemBehaviour2SpawnsOneOfItsListOrExplodes()
     {
         var spawner = Item<ItemBehaviour2>();
         spawner.explosionChance = 0f;
         spawner.valuablePrefabs = new[] { new GameObject("Vase"), new GameObject("Cup") };
         Click(spawner.gameObject);
         Assert.Single(Scene.Objects, o => o.name is "Vase(Clone)" or "Cup(Clone)");
+        Object.Destroy(spawner.gameObject);
+        Scene.Play(1);
+
+        var bomb = Item<ItemBehaviour2>();
+        bomb.explosionChance = 1f;
+        Click(bomb.gameObject);
+        Assert.Equal(100 - 20, health.health);
     }
 
     [Fact]
@@ -67,7 +78,7 @@ public class BlastTests : HostTest
         item.explosionChance = 1f;
         Click(item.gameObject);
         Click(item.gameObject);
-        Assert.Equal(100 - 2 * 2 * 20, health.health);
+        Assert.Equal(100 - 2 * 20, health.health);
         Assert.Contains(item.gameObject, Scene.Objects);
     }
 
