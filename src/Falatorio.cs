@@ -181,10 +181,10 @@ public class Falatorio : MonoBehaviourPunCallbacks
             bool shouldExplode = Random.Range(0f, 1f) < (ExplosionChance / 100f);
 
             // If the master says "explode" and we're not already exploding, tell everyone to start
-            if (!this.isExploding && shouldExplode)
+            if (!isExploding && shouldExplode)
             {
                 // Starts the explosion for all clients (including the master)
-                this.photonView.RPC(nameof(StartExplosionRpc), RpcTarget.All);
+                photonView.RPC(nameof(StartExplosionRpc), RpcTarget.All);
             }
         }
     }
@@ -199,16 +199,16 @@ public class Falatorio : MonoBehaviourPunCallbacks
     {
         // This runs on every client, so we all set isExploding = true
         // and all spawn the pre-explosion sound in the exact same position
-        this.isExploding = true;
+        isExploding = true;
 
         // Spawn the pre-explosion sound
-        if (this.PreExplosionSound != null)
+        if (PreExplosionSound != null)
         {
             // Center is dereferenced here without a check, so it must be assigned.
-            this.PreExplosionSound.Play(this.Center.position, 1f, 1f, 1f, 1f);
+            PreExplosionSound.Play(Center.position, 1f, 1f, 1f, 1f);
         }
 
         // Schedule the actual explosion in 1.1 seconds on all clients
-        base.Invoke(nameof(this.Explode), 1.1f);
+        Invoke(nameof(Explode), 1.1f);
     }
 }

@@ -72,7 +72,7 @@ public class ItemBehaviour : MonoBehaviour
                     // whichever branch runs.
                     _used = true;
                     // Gera um número aleatório para determinar a explosão
-                    if (Random.Range(0f, 1f) <= this.explosionChance)
+                    if (Random.Range(0f, 1f) <= explosionChance)
                         Explode();
                     else
                         GenerateNewValuable();

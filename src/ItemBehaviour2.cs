@@ -73,7 +73,7 @@ public class ItemBehaviour2 : MonoBehaviour
                     // spawns once, never both. Later clicks do nothing.
                     _used = true;
                     // Gera um número aleatório para determinar a explosão
-                    if (Random.Range(0f, 1f) <= this.explosionChance)
+                    if (Random.Range(0f, 1f) <= explosionChance)
                         Explode();
                     else
                         GenerateRandomValuable();

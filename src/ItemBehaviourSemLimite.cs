@@ -87,7 +87,7 @@ public class ItemBehaviourSemLimite : MonoBehaviour
                 if (hit.collider.gameObject == gameObject)
                 {
                     // Gera um número aleatório para determinar a explosão
-                    if (Random.Range(0f, 1f) <= this.explosionChance)
+                    if (Random.Range(0f, 1f) <= explosionChance)
                         Explode();
                     else
                         GenerateRandomValuable();
