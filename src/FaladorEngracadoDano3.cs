@@ -103,7 +103,7 @@ public class FaladorEngracadoDano3 : MonoBehaviourPun
     private void AplicarDanoSeNecessario()
     {
         // Só aplica dano se estiver no estado de fala (tagarelando)
-        if (!(estadoAtual == EstadoDeFala.Tagarelando))
+        if (estadoAtual != EstadoDeFala.Tagarelando)
             return;
         // Em multiplayer, só o dono do objeto aplica o dano
         if (PhotonNetwork.IsConnected && !photonView.IsMine)

@@ -73,7 +73,7 @@ public class GiraGiraEin : MonoBehaviour
             
             // Define the center of the circular path as the object's current position.
             // This means the object will rotate around its current position, creating a orbit-like motion.
-            centerPoint = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+            centerPoint = transform.position;
             
             // Angle 0 is the +X point of the circle, so the first step pulls the body about
             // rotationRadius sideways in one step.
