@@ -11,7 +11,7 @@ namespace UnityEngine
     /// <summary>The one scene and its frame loop; the host (the example or a test) drives it.</summary>
     public static class Scene
     {
-        private const double Step = 0.02;
+        internal const double Step = 0.02;
         private static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly List<(double due, Action action)> invokes = new List<(double, Action)>();
         private static readonly List<(double due, Action action)> destroys = new List<(double, Action)>();

@@ -68,8 +68,8 @@ namespace UnityEngine
     /// <summary>Every frame of the stand-in host is one fixed step of 0.02 s.</summary>
     public static class Time
     {
-        public static float deltaTime => 0.02f;
-        public static float fixedDeltaTime => 0.02f;
+        public static float deltaTime => fixedDeltaTime;
+        public static float fixedDeltaTime => (float)Scene.Step;
     }
 
     public static class Debug

@@ -43,11 +43,11 @@ public class SpinnerTests : HostTest
         var body = Pushed();
         body.GetComponent<PhysGrabObject>().grabbed = true;
         Scene.Play(1);
-        Assert.Equal(50f * 0.02f, body.velocity.magnitude, 4);
+        Assert.Equal(50f * Time.fixedDeltaTime, body.velocity.magnitude, 4);
         Assert.Equal(0f, body.velocity.y);
         var first = body.velocity;
         Scene.Play(1);
-        Assert.Equal(50f * 0.02f, (body.velocity - first).magnitude, 4);
+        Assert.Equal(50f * Time.fixedDeltaTime, (body.velocity - first).magnitude, 4);
     }
 
     [Fact]
